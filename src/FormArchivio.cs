@@ -52,7 +52,7 @@ namespace SuperMetodi
             this.Enabled = false;
             Cursor.Current = Cursors.WaitCursor;
 
-            if (!this.AggiornaDaInternetSito("http://www.archivio-lotto.example/updates/archivio_lotto.zip"))
+            if (!this.AggiornaDaInternetSito("https://www.archivio-lotto.example/updates/archivio_lotto.zip"))
             {
                 MessageBox.Show("Errore in aggiornamento archivio", "Errore", MessageBoxButtons.OK);
             }
@@ -66,22 +66,25 @@ namespace SuperMetodi
 
         private bool AggiornaDaInternetSito(string urlName)
         {
+            bool backupCreato = false;
             try
             {
                 File.Copy(Statiche.archivio.FileName, Statiche.archivio.FileName + ".bak", true);
+                backupCreato = true;
                 WebClient client = new WebClient();
                 string temp = Statiche.archivio.FileName + ".zip";
                 client.DownloadFile(urlName, temp);
                 string directory = Path.GetDirectoryName(Statiche.archivio.FileName);
-                ZipArchive archive = ZipFile.OpenRead(temp);
-                foreach (var entry in archive.Entries)
-                    entry.ExtractToFile(Statiche.archivio.FileName, true);
-                archive.Dispose();
+                using (ZipArchive archive = ZipFile.OpenRead(temp))
+                    foreach (var entry in archive.Entries)
+                        entry.ExtractToFile(Statiche.archivio.FileName, true);
                 Statiche.archivio.Carica();
                 return true;
             }
             catch (Exception)
             {
+                if (backupCreato)
+                    File.Copy(Statiche.archivio.FileName + ".bak", Statiche.archivio.FileName, true);
                 return false;
             }
         }
@@ -112,47 +115,55 @@ namespace SuperMetodi
             Statiche.ImpostaDialogoSalvataggio("Metodi evolution: Export tabulato estrazioni", true, true);
             if (Statiche.saveFileDialogPDFTXT.ShowDialog() == DialogResult.OK)
             {
-                LottoLibrary2.Estrazione estrazioneIniziale = Statiche.archivio.OttieniEstrazione(ucEstrazioneDal.IndiceEstrazione);
-                LottoLibrary2.Estrazione estrazioneFinale = Statiche.archivio.OttieniEstrazione(ucEstrazioneAl.IndiceEstrazione);
-
-                string testo = "";
-                if (radioButtonTabulato.Checked)
+                try
                 {
+                    LottoLibrary2.Estrazione estrazioneIniziale = Statiche.archivio.OttieniEstrazione(ucEstrazioneDal.IndiceEstrazione);
+                    LottoLibrary2.Estrazione estrazioneFinale = Statiche.archivio.OttieniEstrazione(ucEstrazioneAl.IndiceEstrazione);
+
+                    string testo = "";
+                    if (radioButtonTabulato.Checked)
+                    {
+                        if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("PDF"))
+                            testo = Statiche.archivio.GetHTMLTabulato(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
+                        else if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("TXT"))
+                            testo = Statiche.archivio.GetTXTTabulato(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
+                    }
+                    else
+                    {
+                        if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("PDF"))
+                            testo = Statiche.archivio.GetHTMLPagine(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
+                        else if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("TXT"))
+                            testo = Statiche.archivio.GetTXTPagine(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
+                    }
+
                     if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("PDF"))
-                        testo = Statiche.archivio.GetHTMLTabulato(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
+                    {
+                        string testoHtml = "<html><body>";
+                        testoHtml += "<p>LottoPedia: stampa estrazioni dal " + estrazioneIniziale.Data.ToShortDateString() + " al " + estrazioneFinale.Data.ToShortDateString() + "</p>";
+                        testoHtml += testo;
+                        testoHtml += "</body></html>";
+                        byte[] byteArray = Statiche.GetPDF(testoHtml, HtmlConv.PDFPageOrientation.Portrait);
+                        File.WriteAllBytes(Statiche.saveFileDialogPDFTXT.FileName, byteArray);
+                    }
                     else if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("TXT"))
-                        testo = Statiche.archivio.GetTXTTabulato(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
-                }
-                else
-                {
-                    if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("PDF"))
-                        testo = Statiche.archivio.GetHTMLPagine(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
-                    else if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("TXT"))
-                        testo = Statiche.archivio.GetTXTPagine(ucEstrazioneDal.IndiceEstrazione, ucEstrazioneAl.IndiceEstrazione);
-                }
+                    {
+                        string testoTxt = "LottoPedia: stampa estrazioni dal " + estrazioneIniziale.Data.ToShortDateString() + " al " + estrazioneFinale.Data.ToShortDateString();
+                        testoTxt += Environment.NewLine;
+                        testoTxt += testo;
+                        using (System.IO.StreamWriter sw = new System.IO.StreamWriter(Statiche.saveFileDialogPDFTXT.FileName))
+                            sw.WriteLine(testoTxt);
+                    }
 
-                if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("PDF"))
-                {
-                    string testoHtml = "<html><body>";
-                    testoHtml += "<p>LottoPedia: stampa estrazioni dal " + estrazioneIniziale.Data.ToShortDateString() + " al " + estrazioneFinale.Data.ToShortDateString() + "</p>";
-                    testoHtml += testo;
-                    testoHtml += "</body></html>";
-                    byte[] byteArray = Statiche.GetPDF(testoHtml, HtmlConv.PDFPageOrientation.Portrait);
-                    File.WriteAllBytes(Statiche.saveFileDialogPDFTXT.FileName, byteArray);
+                    Cursor.Current = Cursors.Default;
+                    this.Enabled = true;
+                    MessageBox.Show("Export concluso correttamente in " + Statiche.saveFileDialogPDFTXT.FileName, "Informazione", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
-                else if (Statiche.saveFileDialogPDFTXT.FileName.ToUpper().EndsWith("TXT"))
+                catch (Exception)
                 {
-                    string testoTxt = "LottoPedia: stampa estrazioni dal " + estrazioneIniziale.Data.ToShortDateString() + " al " + estrazioneFinale.Data.ToShortDateString();
-                    testoTxt += Environment.NewLine;
-                    testoTxt += testo;
-                    System.IO.StreamWriter sw = new System.IO.StreamWriter(Statiche.saveFileDialogPDFTXT.FileName);
-                    sw.WriteLine(testoTxt);
-                    sw.Close();
+                    Cursor.Current = Cursors.Default;
+                    this.Enabled = true;
+                    MessageBox.Show("Export non riuscito in " + Statiche.saveFileDialogPDFTXT.FileName, "Errore", MessageBoxButtons.OK);
                 }
-
-                Cursor.Current = Cursors.Default;
-                this.Enabled = true;
-                MessageBox.Show("Export concluso correttamente in " + Statiche.saveFileDialogPDFTXT.FileName, "Informazione", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {

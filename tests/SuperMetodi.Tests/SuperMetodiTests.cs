@@ -49,24 +49,33 @@ namespace SuperMetodi.Tests
         private static T Campo<T>(object oggetto, string nome, Type tipo = null) => (T)(tipo ?? oggetto.GetType()).GetField(nome, Privati).GetValue(oggetto);
 
         /// <summary>Runs azione while a timer answers its modal windows as a user would: the save dialog
-        /// gets nomeFile and Save (Cancel when nomeFile is null), a message box gets closed.</summary>
-        private static void Rispondi(string nomeFile, Action azione)
+        /// gets nomeFile and Save (Cancel when nomeFile is null), a message box, the prompt to overwrite
+        /// among them, gets OK. Returns the title of the last message box.</summary>
+        private static string Rispondi(string nomeFile, Action azione)
         {
             FileDialog dialogo = Statiche.saveFileDialogPDFTXT;
+            dialogo.InitialDirectory = Path.GetTempPath(); // else Mono's last folder, which a past run may have deleted
+            string titolo = null;
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form messaggio in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                        messaggio.Close();
+                    List<Form> messaggi = Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList();
+                    foreach (Form messaggio in messaggi)
+                    {
+                        titolo = messaggio.Text;
+                        messaggio.DialogResult = DialogResult.OK;
+                    }
                     ComboBox nome = Campo<ComboBox>(dialogo, "fileNameComboBox", typeof(FileDialog));
-                    if (!nome.Visible) return;
+                    if (messaggi.Count > 0 || !nome.Visible) return;
                     nome.Text = nomeFile ?? "";
-                    Campo<Button>(dialogo, nomeFile == null ? "cancelButton" : "openSaveButton", typeof(FileDialog)).PerformClick();
+                    // Clicked after the tick, so that the timer answers the prompt to overwrite too.
+                    nome.BeginInvoke((Action)Campo<Button>(dialogo, nomeFile == null ? "cancelButton" : "openSaveButton", typeof(FileDialog)).PerformClick);
                 };
                 timer.Start();
                 azione();
             }
+            return titolo;
         }
 
         [Fact]
@@ -130,6 +139,11 @@ namespace SuperMetodi.Tests
                         Assert.Equal(layout == "Tabulato" ? 1 : 3, pagine);
                         Assert.True(form.Enabled);
                     }
+
+                string aperto = Path.Combine(cartella, "Aperto.txt");
+                using (new FileStream(aperto, FileMode.Create, FileAccess.Write, FileShare.None))
+                    Assert.Equal("Errore", Rispondi(aperto, () => Campo<Button>(form, "buttonEsporta").PerformClick()));
+                Assert.True(form.Enabled);
             }
         }
 
@@ -177,10 +191,31 @@ namespace SuperMetodi.Tests
         }
 
         [Fact]
-        public void UpdateWithNothingListeningFailsAndKeepsTheArchive()
+        public void UpdateAsksTheSiteOverHttpsAndAFailureKeepsTheArchive()
         {
             using (FormArchivio form = new FormArchivio())
                 Assert.False(Aggiorna(form, "http://127.0.0.1:" + PortaLibera() + "/updates/archivio_lotto.zip"));
+
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            Task<string> richiesta = Task.Run(() =>
+            {
+                using (TcpClient client = proxy.AcceptTcpClient())
+                    return new StreamReader(client.GetStream()).ReadLine();
+            });
+            IWebProxy predefinito = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port);
+            try
+            {
+                using (FormArchivio form = new FormArchivio())
+                    Assert.Equal("Errore", Rispondi(null, () => Campo<ToolStripButton>(form, "toolStripButton3").PerformClick()));
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = predefinito;
+                proxy.Stop();
+            }
+            Assert.StartsWith("CONNECT www.archivio-lotto.example:443 ", richiesta.Result);
             Assert.Equal(12, Statiche.archivio.NumeroEstrazioni);
             Assert.Equal(Estrazioni(12), File.ReadAllLines(Archivio));
         }
