@@ -74,7 +74,6 @@ namespace SuperMetodi
                 WebClient client = new WebClient();
                 string temp = Statiche.archivio.FileName + ".zip";
                 client.DownloadFile(urlName, temp);
-                string directory = Path.GetDirectoryName(Statiche.archivio.FileName);
                 using (ZipArchive archive = ZipFile.OpenRead(temp))
                     foreach (var entry in archive.Entries)
                         entry.ExtractToFile(Statiche.archivio.FileName, true);
