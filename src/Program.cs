@@ -89,7 +89,6 @@ namespace SuperMetodi
         /// </summary>
         public static byte[] GetPDF(string html, Utility.HtmlConv.PDFPageOrientation pageOrientation)
         {
-            byte[] result;
             Utility.HtmlConv.PdfConverter pdfConverter = new Utility.HtmlConv.PdfConverter();
             pdfConverter.LicenseKey = "YOUR_LICENSE_KEY";
 
@@ -110,8 +109,7 @@ namespace SuperMetodi
             pdfConverter.PdfDocumentInfo.AuthorName = "Metodi Evolution";
 
             pdfConverter.AvoidTextBreak = true;
-            result = pdfConverter.GetPdfBytesFromHtmlString(html);
-            return result;
+            return pdfConverter.GetPdfBytesFromHtmlString(html);
         }
     }
 }
